@@ -34,7 +34,7 @@ namespace FVH
             // 
             this.labelWelcome.Location = new System.Drawing.Point(20, 20);
             this.labelWelcome.Name = "labelWelcome";
-            this.labelWelcome.Size = new System.Drawing.Size(360, 150);
+            this.labelWelcome.Size = new System.Drawing.Size(360, 190);
             this.labelWelcome.TabIndex = 0;
             this.labelWelcome.Text = "Welcome! To share this computer's internet connection over Wi-Fi:\r\n\r\n" +
                 "1. Type a Hotspot Name (1 to 32 characters) and a Password (8 to 64 characters).\r\n" +
@@ -45,7 +45,7 @@ namespace FVH
             // checkBoxShow
             // 
             this.checkBoxShow.AutoSize = true;
-            this.checkBoxShow.Location = new System.Drawing.Point(20, 184);
+            this.checkBoxShow.Location = new System.Drawing.Point(20, 224);
             this.checkBoxShow.Name = "checkBoxShow";
             this.checkBoxShow.TabIndex = 1;
             this.checkBoxShow.Text = "Show this window at start";
@@ -53,7 +53,7 @@ namespace FVH
             // btnOK
             // 
             this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btnOK.Location = new System.Drawing.Point(305, 180);
+            this.btnOK.Location = new System.Drawing.Point(305, 220);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new System.Drawing.Size(75, 25);
             this.btnOK.TabIndex = 2;
@@ -62,7 +62,7 @@ namespace FVH
             // frmNotice
             // 
             this.AcceptButton = this.btnOK;
-            this.ClientSize = new System.Drawing.Size(400, 220);
+            this.ClientSize = new System.Drawing.Size(400, 260);
             this.Controls.Add(this.labelWelcome);
             this.Controls.Add(this.checkBoxShow);
             this.Controls.Add(this.btnOK);
