@@ -24,7 +24,7 @@ namespace FVH.File
         public string GetValueByKey(string section, string key, string defaultValue)
         {
             List<string> lines = ReadLines();
-            int index = FindKey(lines, section, key);
+            int index = FindKey(lines, FindSection(lines, section), key);
             if (index < 0) return defaultValue;
             string line = lines[index];
             return line.Substring(line.IndexOf('=') + 1).Trim();
@@ -37,14 +37,14 @@ namespace FVH.File
         public void SetValueByKey(string section, string key, string value)
         {
             List<string> lines = ReadLines();
-            int index = FindKey(lines, section, key);
+            int start = FindSection(lines, section);
+            int index = FindKey(lines, start, key);
             if (index >= 0)
             {
                 lines[index] = key + "=" + value;
             }
             else
             {
-                int start = FindSection(lines, section);
                 if (start < 0)
                 {
                     lines.Add("[" + section + "]");
@@ -84,9 +84,11 @@ namespace FVH.File
             return -1;
         }
 
-        private static int FindKey(List<string> lines, string section, string key)
+        /// <summary>
+        /// The key's line within the section that starts at line start, or -1.
+        /// </summary>
+        private static int FindKey(List<string> lines, int start, string key)
         {
-            int start = FindSection(lines, section);
             if (start < 0) return -1;
             for (int i = start + 1; i < lines.Count && !IsSection(lines[i]); i++)
             {
