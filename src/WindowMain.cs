@@ -849,12 +849,12 @@ namespace FVH
             if (Stop())
             {
                 notifyIcon.ShowBalloonTip(5000, Application.ProductName, "Hotspot stopped.", ToolTipIcon.Info);
+                SetButtonEnabled(true);
             }
             else
             {
                 MessageBox.Show("Cannot stop hotspot.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            SetButtonEnabled(true);
             this.btnStartToggleHostedNetwork.Cursor = Cursors.Hand;
         }
 
