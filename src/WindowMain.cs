@@ -1257,10 +1257,12 @@ namespace FVH
 
         /// <summary>
         /// Accepted lengths are 1–32 characters for the name and 8–64 for the password. The first
-        /// failing field gets the error and the check stops there.
+        /// failing field gets the error and the check stops there; marks from an earlier check are
+        /// cleared first.
         /// </summary>
         private bool ValidateFields()
         {
+            errorProvider.Clear();
             if (txtSSID.Text.Length <= 0)
             {
                 errorProvider.SetError(txtSSID, "Hotspot name is required");
