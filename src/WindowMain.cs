@@ -1327,9 +1327,16 @@ namespace FVH
                 {
                     Application.DoEvents();
                     // Invoke runs UpdateDisplay on the UI thread every 2 seconds, since the labels
-                    // cannot be touched from this thread. Any exception, for example once the form
-                    // is gone, ends the loop silently.
-                    this.Invoke(new Action(UpdateDisplay));
+                    // cannot be touched from this thread. An exception from UpdateDisplay skips
+                    // that round only; once the form is gone, the loop ends silently.
+                    try
+                    {
+                        this.Invoke(new Action(UpdateDisplay));
+                    }
+                    catch
+                    {
+                        if (this.IsDisposed) throw;
+                    }
                     Application.DoEvents();
                     System.Threading.Thread.Sleep(2000);
                 }
