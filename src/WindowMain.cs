@@ -1508,7 +1508,7 @@ namespace FVH
                         if (seconds == 0)
                             process.WaitForExit();
                         else
-                            process.WaitForExit(seconds);
+                            process.WaitForExit(seconds * 1000);
                         output = process.StandardOutput.ReadToEnd();
                     }
                 }
