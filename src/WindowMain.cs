@@ -1358,7 +1358,7 @@ namespace FVH
             lbdo.Text = "0";
         }
 
-        ArrayList adapterss;
+        ArrayList adapters;
         ArrayList monitoredAdapters;
 
         /// <summary>
@@ -1367,7 +1367,7 @@ namespace FVH
         /// </summary>
         private void EnumerateNetworkAdapters()
         {
-            adapterss = new System.Collections.ArrayList();
+            adapters = new System.Collections.ArrayList();
             PerformanceCounterCategory category = new PerformanceCounterCategory("Network Interface");
             foreach (string instance in category.GetInstanceNames())
             {
@@ -1376,7 +1376,7 @@ namespace FVH
                 Echevil.NetworkAdapter adapter = new Echevil.NetworkAdapter(instance);
                 adapter.dlCounter = new PerformanceCounter("Network Interface", "Bytes Received/sec", instance);
                 adapter.ulCounter = new PerformanceCounter("Network Interface", "Bytes Sent/sec", instance);
-                adapterss.Add(adapter);
+                adapters.Add(adapter);
             }
         }
 
@@ -1388,9 +1388,9 @@ namespace FVH
         {
             monitoredAdapters = new ArrayList();
 
-            if (adapterss.Count > 0)
+            if (adapters.Count > 0)
             {
-                foreach (Echevil.NetworkAdapter adp in adapterss)
+                foreach (Echevil.NetworkAdapter adp in adapters)
                 {
                     // don't allow duplicate adapters in the monitoring list.
                     if (monitoredAdapters.Contains(adp)) continue;
