@@ -54,7 +54,7 @@ namespace FVH
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemHelp;
         private System.Windows.Forms.ToolStripMenuItem toolStripMenuItemPage;
         public System.Windows.Forms.ErrorProvider errorProvider;
-        private System.Windows.Forms.Label lbdo;
+        private System.Windows.Forms.Label lbdown;
         private System.Windows.Forms.Label lbup;
         private System.Windows.Forms.Label lbsum;
         private System.Windows.Forms.Label lbgetdata;
@@ -145,7 +145,7 @@ namespace FVH
             this.lbgetdata = new System.Windows.Forms.Label();
             this.lbsum = new System.Windows.Forms.Label();
             this.lbup = new System.Windows.Forms.Label();
-            this.lbdo = new System.Windows.Forms.Label();
+            this.lbdown = new System.Windows.Forms.Label();
             this.welcomeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxRefresh)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.numClient)).BeginInit();
@@ -669,17 +669,17 @@ namespace FVH
             this.lbup.TabIndex = 24;
             this.lbup.Text = "0";
             // 
-            // lbdo
+            // lbdown
             // 
-            this.lbdo.AutoSize = true;
-            this.lbdo.BackColor = System.Drawing.Color.Transparent;
-            this.lbdo.Font = new System.Drawing.Font("Segoe UI", 8.25F);
-            this.lbdo.ForeColor = System.Drawing.Color.White;
-            this.lbdo.Location = new System.Drawing.Point(164, 486);
-            this.lbdo.Name = "lbdo";
-            this.lbdo.Size = new System.Drawing.Size(13, 13);
-            this.lbdo.TabIndex = 25;
-            this.lbdo.Text = "0";
+            this.lbdown.AutoSize = true;
+            this.lbdown.BackColor = System.Drawing.Color.Transparent;
+            this.lbdown.Font = new System.Drawing.Font("Segoe UI", 8.25F);
+            this.lbdown.ForeColor = System.Drawing.Color.White;
+            this.lbdown.Location = new System.Drawing.Point(164, 486);
+            this.lbdown.Name = "lbdown";
+            this.lbdown.Size = new System.Drawing.Size(13, 13);
+            this.lbdown.TabIndex = 25;
+            this.lbdown.Text = "0";
             // 
             // welcomeToolStripMenuItem
             // 
@@ -695,7 +695,7 @@ namespace FVH
             this.BackgroundImage = global::FVH.Properties.Resources.MainUI;
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.ClientSize = new System.Drawing.Size(498, 538);
-            this.Controls.Add(this.lbdo);
+            this.Controls.Add(this.lbdown);
             this.Controls.Add(this.lbup);
             this.Controls.Add(this.lbsum);
             this.Controls.Add(this.lbgetdata);
@@ -1355,7 +1355,7 @@ namespace FVH
             lbgetdata.Text = "0";
             lbsum.Text = "0";
             lbup.Text = "0";
-            lbdo.Text = "0";
+            lbdown.Text = "0";
         }
 
         ArrayList adapters;
@@ -1450,7 +1450,7 @@ namespace FVH
                     // so the last one in the list wins.
                     adapter.refresh();
                     this.lbup.Text = adapter.UploadSpeedKbps.ToString("0.00");
-                    this.lbdo.Text = adapter.DownloadSpeedKbps.ToString("0.00");
+                    this.lbdown.Text = adapter.DownloadSpeedKbps.ToString("0.00");
                 }
             // clear
             if (!btnStopToggleHostedNetwork.Enabled)

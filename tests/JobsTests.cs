@@ -204,7 +204,7 @@ namespace FVH.Tests
                 Ui.Pump(2500);
                 Assert.Equal("1", Ui.Get<Label>(w, "lblinkclients").Text);
                 Assert.Matches(@"^\d+\.\d\d$", Ui.Get<Label>(w, "lbup").Text);
-                Assert.Matches(@"^\d+\.\d\d$", Ui.Get<Label>(w, "lbdo").Text);
+                Assert.Matches(@"^\d+\.\d\d$", Ui.Get<Label>(w, "lbdown").Text);
             }
         }
 
