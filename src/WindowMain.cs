@@ -983,7 +983,7 @@ namespace FVH
             // 
             // System tray.
             //
-            notifyIcon.DoubleClick += new System.EventHandler(this.notifyIcon1_DoubleClick);
+            notifyIcon.DoubleClick += new System.EventHandler(this.notifyIcon_DoubleClick);
             LinkLabelRefreshClient.Click += new EventHandler(linkClient_Click);
 
             pictureBoxRefresh.Image = global::FVH.Properties.Resources.refresh1;
@@ -1056,7 +1056,7 @@ namespace FVH
             contextMenuStripHelp.Show(ps.X, ps.Y);
         }
 
-        private void notifyIcon1_DoubleClick(object sender, System.EventArgs e)
+        private void notifyIcon_DoubleClick(object sender, System.EventArgs e)
         {
             this.WindowState = FormWindowState.Normal;
             this.Activate();
