@@ -1097,7 +1097,7 @@ namespace FVH
             // while the window sits in the tray.
             if (iniFiles.GetValueByKey("SystemConfig", "OMin", "0") == "1")
             {
-                MinimizedFrom(true);
+                MinimizeForm(true);
             }
 
             // Auto-start goes through the same validation and teardown as the Start button.
@@ -1118,9 +1118,9 @@ namespace FVH
             }
         }
 
-        private void MinimizedFrom(bool f)
+        private void MinimizeForm(bool minimize)
         {
-            if (f)
+            if (minimize)
             {
                 this.WindowState = FormWindowState.Minimized;
                 this.ShowInTaskbar = false;
@@ -1147,12 +1147,12 @@ namespace FVH
 
         void ToolStripMenuItemMiniOpenApp_Click(object sender, EventArgs e)
         {
-            MinimizedFrom(false);
+            MinimizeForm(false);
         }
 
         void ToolStripMenuItemMini_Click(object sender, EventArgs e)
         {
-            MinimizedFrom(true);
+            MinimizeForm(true);
         }
 
         void ToolStripMenuItemExit_Click(object sender, EventArgs e)
