@@ -1351,7 +1351,6 @@ namespace FVH
         {
             lblinkclients.Text = "0";
             lbsenddata.Text = "0";
-            lbsenddata.Text = "0";
             lbgetdata.Text = "0";
             lbsum.Text = "0";
             lbup.Text = "0";
