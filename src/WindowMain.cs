@@ -793,7 +793,7 @@ namespace FVH
                     iniFiles.SetValueByKey("SystemConfig", "OLeftP", this.Left > 0 ? this.Left.ToString() : "0");
                 }
                 // If Stop fails, the UI thread is left running.
-                if (threadUpdateUI.IsAlive == true)
+                if (threadUpdateUI.IsAlive)
                     threadUpdateUI.Abort();
             }
         }
@@ -1401,7 +1401,7 @@ namespace FVH
                     stringCompute.SpeedyCompute(adp.Name, ((IcsConnection)cbSharedConnection.SelectedItem).DeviceName);
                     // A similarity rate of at least 0.9 counts as the same adapter. Every instance
                     // that passes is monitored.
-                    if (stringCompute.ComputeResult.Rate >= Convert.ToDecimal(0.9))
+                    if (stringCompute.ComputeResult.Rate >= 0.9m)
                     {
                         monitoredAdapters.Add(adp);
                         adp.init();
@@ -1416,8 +1416,7 @@ namespace FVH
         /// </summary>
         private void UpdateDisplay()
         {
-            System.Collections.Generic.Dictionary<string, WlanStation> _stations = wlanManager.Stations;
-            this.lblinkclients.Text = _stations.Count.ToString();
+            this.lblinkclients.Text = wlanManager.Stations.Count.ToString();
             // MB; data transmitted
             NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
             foreach (NetworkInterface adapter in nics)
@@ -1430,7 +1429,7 @@ namespace FVH
                     // received gives 5242880 / 1024 / 1024 = 5.00.
                     double getData = (double)(adapter.GetIPv4Statistics().BytesReceived) / 1024 / 1024;
                     string dlsd = getData.ToString("0.00");
-                    this.lbgetdata.Text = dlsd.ToString();
+                    this.lbgetdata.Text = dlsd;
 
                     double sendData = (double)(adapter.GetIPv4Statistics().BytesSent) / 1024 / 1024;
                     string ulsd = sendData.ToString("0.00");
@@ -1468,11 +1467,9 @@ namespace FVH
         public VirtualRouterClient.IPInfo GetIPInfo(string macAddress)
         {
             // Returns null when no entry has the given MAC.
-            var ipInfo = IPInfo.GetIPInfo()
+            return IPInfo.GetIPInfo()
                 .Where(ip => ip.MacAddress.ToLowerInvariant() == macAddress.ToLowerInvariant())
                 .FirstOrDefault();
-
-            return ipInfo;
 
         }
 
