@@ -745,7 +745,6 @@ namespace FVH
 
         }
         #endregion
-        #region from file
         /// <summary>
         /// The managers are created here rather than in the constructor, but still before Shown,
         /// where InitParams uses them.
@@ -923,9 +922,7 @@ namespace FVH
                 }
             }
         }
-        #endregion
 
-        #region from WindowMain window added
         public WindowMain()
         {
             // 
@@ -1522,5 +1519,4 @@ namespace FVH
 
         #endregion
     }
-#endregion
 }
