@@ -969,7 +969,7 @@ namespace FVH
             ToolStripMenuItemMini.Click += new EventHandler(ToolStripMenuItemMini_Click);
             ToolStripMenuItemExit.Click += new EventHandler(ToolStripMenuItemExit_Click);
 
-            ////// holp
+            ////// help
             minimizeToTrayToolStripMenuItem.Click += new EventHandler(ToolStripMenuItemMini_Click);
             toolStripMenuItemHelp.Click += new EventHandler(toolStripMenuItemHelp_Click);
             toolStripMenuItemPage.Click += new EventHandler(toolStripMenuItemPage_Click);
@@ -1067,9 +1067,9 @@ namespace FVH
         /// </summary>
         private void InitParams()
         {
-            /////// Init parames
+            /////// Init params
             INIFiles iniFiles = new INIFiles();
-            ///// SSID and Pasd
+            ///// SSID and Password
             this.txtSSID.Text = iniFiles.GetValueByKey("SystemConfig", "SSID", "FreeWiFiHotspot");
             this.txtPassword.Text = iniFiles.GetValueByKey("SystemConfig", "Password", "12345678");
             ///// refresh Wifi adapter
